@@ -135,6 +135,25 @@ public class Character : MonoBehaviour {
 			Invoke ("Restart", 2);
 		}
 
+		// Record samples the hero while it can move. R rewinds through the samples with the camera
+		// effects on, and H sends out a shadow that replays them.
+		if(canMove)
+		{
+			if(!IsInvoking("Record") && !IsInvoking("Return"))
+				InvokeRepeating("Record", 1f/recordsPerSec, 1f/recordsPerSec);
+			if(Input.GetKeyDown(KeyCode.R))
+			{
+				CancelInvoke("Record");
+				Camera.main.GetComponent<GlowEffect>().enabled = true;
+				Camera.main.GetComponent<MotionBlur>().enabled = true;
+				InvokeRepeating("Return", 0f, 1f/recordsPerSec);
+			}
+			if(Input.GetKeyDown(KeyCode.H))
+				GenerateShadow();
+		}
+		else
+			CancelInvoke("Record");
+
 		if(canShoot)
 			CheckShootControls();
 

@@ -91,7 +91,7 @@ public class DungeonMaster : MonoBehaviour
     {
         // Adds one character of the current line per timed call, started by InvokeRepeating in
         // NextLine.
-        if (currentCharId < dialogue[currentLineId].Length - 1)
+        if (currentCharId < dialogue[currentLineId].Length)
         {
             dialogueBox.content.text += currentLine[currentCharId];
             currentCharId++;

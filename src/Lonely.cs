@@ -59,6 +59,8 @@ public class Lonely : Enemy
 
     void Explode()
     {
+        Instantiate(explosion, transform.position, transform.rotation);
+
         // Spreads bullets evenly over a full turn, starting at the current heading. For example, 8
         // bullets fire at yaw, yaw+45 and so on up to yaw+315.
         float angle = transform.eulerAngles.y;
