@@ -49,10 +49,10 @@ public static class Program
                     Step();
                     break;
                 case "click":
-                    float x = Number(words[1]), y = Screen.height - Number(words[2]);
-                    Engine.Mouse(x, y, 0, true);
+                    Engine.Mouse(Number(words[1]), Screen.height - Number(words[2]));
+                    Engine.MouseButton(0, true);
                     Step();
-                    Engine.Mouse(x, y, 0, false);
+                    Engine.MouseButton(0, false);
                     Step();
                     break;
                 case "wait":

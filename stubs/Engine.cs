@@ -78,10 +78,14 @@ namespace UnityEngine
             Input.axes[axisName] = value;
         }
 
-        /// <summary>Moves the mouse to a point in pixels, y up; then presses or releases a button.</summary>
-        public static void Mouse(float x, float y, int button, bool down)
+        /// <summary>Moves the mouse to a point in pixels, y up.</summary>
+        public static void Mouse(float x, float y)
         {
             Input.mousePosition = new Vector3(x, y, 0f);
+        }
+
+        public static void MouseButton(int button, bool down)
+        {
             Input.mouseHeld[button] = down;
             (down ? Input.mouseDown : Input.mouseUp)[button] = true;
         }

@@ -73,10 +73,10 @@ static class Play
         Match m = Regex.Match(Lines.Last(l => l.StartsWith("gui button \"" + text + "\"")),
                               @"\(([-\d.]+), ([-\d.]+), ([\d.]+), ([\d.]+)\)");
         float[] r = Enumerable.Range(1, 4).Select(i => float.Parse(m.Groups[i].Value, CultureInfo.InvariantCulture)).ToArray();
-        float x = r[0] + r[2] / 2f, y = Screen.height - (r[1] + r[3] / 2f);
-        Engine.Mouse(x, y, 0, true);
+        Engine.Mouse(r[0] + r[2] / 2f, Screen.height - (r[1] + r[3] / 2f));
+        Engine.MouseButton(0, true);
         Step();
-        Engine.Mouse(x, y, 0, false);
+        Engine.MouseButton(0, false);
         Step();
     }
 
