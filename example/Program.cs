@@ -54,6 +54,7 @@ public static class Program
                     Step();
                     Engine.MouseButton(0, false);
                     Step();
+                    Step();
                     break;
                 case "wait":
                     for (float t = 0f; t < Number(argument) - Frame / 2f; t += Frame)
