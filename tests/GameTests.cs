@@ -6,7 +6,8 @@ public class GameTests
 {
     static float Yaw(Transform t)
     {
-        return Mathf.MoveTowards(t.eulerAngles.y % 360f, 0f, 0.01f) == 0f ? 0f : t.eulerAngles.y;
+        float yaw = t.eulerAngles.y;
+        return yaw > 359.5f ? yaw - 360f : yaw;
     }
 
     [Fact]
