@@ -142,8 +142,7 @@ namespace UnityEngine
         public static bool Raycast(Vector3 origin, Vector3 direction, float distance)
         {
             Vector3 unit = direction * (1f / direction.magnitude);
-            foreach (Collider c in Engine.scene.Where(g => g.activeInHierarchy)
-                                              .SelectMany(g => g.components.OfType<Collider>()))
+            foreach (Collider c in Engine.Active<Collider>())
             {
                 Vector3 center = c.transform.position;
                 if (c.isTrigger || Vector3.Distance(origin, center) <= c.size)

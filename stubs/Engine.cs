@@ -99,7 +99,7 @@ namespace UnityEngine
             time += Time.deltaTime;
             foreach (GameObject g in scene.ToList())
                 EnterOne(g);
-            foreach (MonoBehaviour b in Behaviours())
+            foreach (MonoBehaviour b in Active<MonoBehaviour>())
             {
                 if (!b.started && Live(b))
                 {
@@ -107,7 +107,7 @@ namespace UnityEngine
                     Call(b, "Start", null, false);
                 }
             }
-            foreach (MonoBehaviour b in Behaviours())
+            foreach (MonoBehaviour b in Active<MonoBehaviour>())
             {
                 if (b.started && Live(b))
                     Call(b, "Update", null, false);
@@ -120,7 +120,7 @@ namespace UnityEngine
                     Advance(r);
             }
             GUI.clickTaken = false;
-            foreach (MonoBehaviour b in Behaviours())
+            foreach (MonoBehaviour b in Active<MonoBehaviour>())
             {
                 guiRotation = "";
                 if (Live(b))
@@ -160,10 +160,10 @@ namespace UnityEngine
             levels[index]();
         }
 
-        private static List<MonoBehaviour> Behaviours()
+        // The components of a kind on the scene's active objects, in scene order.
+        internal static List<T> Active<T>()
         {
-            return scene.Where(g => g.activeInHierarchy)
-                        .SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
+            return Objects.SelectMany(g => g.components.OfType<T>()).ToList();
         }
 
         private static bool Live(MonoBehaviour b)
@@ -355,8 +355,7 @@ namespace UnityEngine
         // either is one.
         private static void Touch()
         {
-            List<Collider> colliders = scene.Where(g => g.activeInHierarchy)
-                                            .SelectMany(g => g.components.OfType<Collider>()).ToList();
+            List<Collider> colliders = Active<Collider>();
             HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
             List<(Collider, Collider)> started = new List<(Collider, Collider)>();
             for (int i = 0; i < colliders.Count; i++)

@@ -143,7 +143,7 @@ namespace UnityEngine
 
         public void SendMessage(string methodName)
         {
-            Engine.Send(gameObject, methodName, null, false, true);
+            gameObject.SendMessage(methodName);
         }
 
         public void BroadcastMessage(string methodName, object parameter)
