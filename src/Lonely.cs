@@ -62,10 +62,11 @@ public class Lonely : Enemy
         Instantiate(explosion, transform.position, transform.rotation);
 
         // Spreads bullets evenly over a full turn, starting at the current heading. For example, 8
-        // bullets fire at yaw, yaw+45 and so on up to yaw+315.
+        // bullets fire at yaw, yaw+45 and so on up to yaw+315. The bound stops half a step short of
+        // a full turn, so float error in the sum adds no bullet at yaw+360.
         float angle = transform.eulerAngles.y;
         
-        while (angle < transform.eulerAngles.y + 360f)
+        while (angle < transform.eulerAngles.y + 360f - 180f / numberOfBullets)
         {
             GameObject o = (GameObject)Instantiate(bullet);
             o.transform.position = this.transform.position;

@@ -167,12 +167,12 @@ public class gGUI : MonoBehaviour {
                 mouseIsOver = !mouseIsOver;
             }
 
-            if (mouseIsOver)
+            if (mouseIsOver && Event.current.type == EventType.Repaint)
             {
                 OnMouseOver();
 
                 // Mouse events fire only while the pointer is over the rect and the element is
-                // active.
+                // active, once a frame: in its repaint, not in each of its OnGUI events.
                 if (Input.GetMouseButtonDown(0))
                 {
                     OnMouseClicked();

@@ -120,11 +120,15 @@ namespace UnityEngine
                     Advance(r);
             }
             GUI.clickTaken = false;
-            foreach (MonoBehaviour b in Active<MonoBehaviour>())
+            foreach (EventType type in Input.GuiEvents())
             {
-                guiRotation = "";
-                if (Live(b))
-                    Call(b, "OnGUI", null, false);
+                Event.current.type = type;
+                foreach (MonoBehaviour b in Active<MonoBehaviour>())
+                {
+                    guiRotation = "";
+                    if (Live(b))
+                        Call(b, "OnGUI", null, false);
+                }
             }
             foreach (GameObject g in doomed.Where(d => d.Value <= time).Select(d => d.Key).ToList())
                 DestroyNow(g);

@@ -1,6 +1,7 @@
-// Stand-in for the game engine's immediate-mode GUI (not the engine itself). Nothing is rendered:
-// each draw becomes a line of the frame, with its rect in GUI pixels (y down) and the rotation in
-// force. A button is clicked in the frame the left mouse button is released inside its rect.
+// Stand-in for the game engine's immediate-mode GUI (not the engine itself). OnGUI runs once for
+// each event of a frame (Event.current). Nothing is rendered: each draw of the repaint becomes a
+// line of the frame, with its rect in GUI pixels (y down) and the rotation in force. A button is
+// clicked in the event of the frame the left mouse button is released inside its rect.
 namespace UnityEngine
 {
     public static class GUI
@@ -29,21 +30,24 @@ namespace UnityEngine
             Draw("button", position, content, style);
             Vector2 mouse = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
             // The first button that takes a click uses it up for the frame.
-            bool clicked = !clickTaken && Input.GetMouseButtonUp(0) && position.Contains(mouse);
+            bool clicked = !clickTaken && Event.current.type == EventType.MouseUp && Input.GetMouseButtonUp(0) &&
+                           position.Contains(mouse);
             clickTaken |= clicked;
             return clicked;
         }
 
         public static void DrawTexture(Rect position, Texture image)
         {
-            Engine.Line("gui texture " + (image == null ? "none" : image.name) + Where(position));
+            if (Event.current.type == EventType.Repaint)
+                Engine.Line("gui texture " + (image == null ? "none" : image.name) + Where(position));
         }
 
         private static void Draw(string kind, Rect position, GUIContent content, GUIStyle style)
         {
             string image = content.image == null ? "" : " image " + content.image.name;
             string styled = style == null ? "" : " style " + style.name;
-            Engine.Line("gui " + kind + " \"" + content.text + "\"" + image + styled + Where(position));
+            if (Event.current.type == EventType.Repaint)
+                Engine.Line("gui " + kind + " \"" + content.text + "\"" + image + styled + Where(position));
         }
 
         private static string Where(Rect r)
@@ -51,6 +55,20 @@ namespace UnityEngine
             return " (" + Engine.F(r.x) + ", " + Engine.F(r.y) + ", " + Engine.F(r.width) + ", " +
                    Engine.F(r.height) + ")" + Engine.guiRotation;
         }
+    }
+
+    public enum EventType
+    {
+        MouseDown,
+        MouseUp,
+        Repaint,
+        Layout
+    }
+
+    public class Event
+    {
+        public static readonly Event current = new Event();
+        public EventType type { get; internal set; }
     }
 
     public static class GUIUtility

@@ -69,6 +69,18 @@ namespace UnityEngine
             return mouseUp[button];
         }
 
+        // A frame's GUI events: a layout pass, one for each kind of mouse button change, then the
+        // repaint.
+        internal static IEnumerable<EventType> GuiEvents()
+        {
+            yield return EventType.Layout;
+            if (mouseDown.Any(b => b))
+                yield return EventType.MouseDown;
+            if (mouseUp.Any(b => b))
+                yield return EventType.MouseUp;
+            yield return EventType.Repaint;
+        }
+
         internal static void EndFrame()
         {
             down.Clear();

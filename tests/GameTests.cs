@@ -372,6 +372,9 @@ public class GameTests
     {
         Play.Enter("Frustration");
         Frustration foe = Play.Room.FindChild("Frustration").GetComponent<Frustration>();
+        // Bullets fired from beside a prop end on it at once.
+        Play.Room.FindChild("Crate").gameObject.SetActive(false);
+        Play.Room.FindChild("Barrel").gameObject.SetActive(false);
         Play.Wait(3.8f);
         Assert.Equal(FrustrationState.Wandering, foe.state);
         Assert.Empty(Play.All("EnemyBullet(Clone)"));
