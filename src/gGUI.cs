@@ -57,7 +57,7 @@ public class gGUI : MonoBehaviour {
         // correctly. OnGUI corrects any mismatch later.
         if (transform.parent == null || !transform.parent.GetComponent<gGUI>()) //caso o parent não tenha essa classe, o retângulo será do tamanho da tela
         {
-            parentRect = new Rect(0f, 0f, (float)Screen.width, (float)Screen.height);
+            parentRect = new Rect(0f, 0f, Screen.width, Screen.height);
         }
         else
         {
